@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SoundController : MonoBehaviour
+{
+    public AudioSource bgMusicMainMenu;
+    public AudioSource bgMusic;
+    public AudioSource ballStartSond;
+    public AudioSource deathSound;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SplineController : MonoBehaviour
+{
+    public bool startMoving;
+    public SplineInterpolator mSplineInterp;
+}
