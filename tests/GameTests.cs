@@ -72,12 +72,14 @@ public class GameTests
     {
         Launch();
         Color first = gC.currentColor;
-        Color next = gC.colorsList[(gC.colorsList.IndexOf(first) + 1) % gC.colorsList.Count];
+        int i = gC.colorsList.IndexOf(first);
         Run("gameStarted true", "tutorialShown true", "wait 2.5");
-        Near(Color.Lerp(first, next, 0.5f), gC.currentColor);
+        Near(Color.Lerp(first, gC.colorsList[(i + 1) % 3], 0.5f), gC.currentColor);
         Near(Color.Lerp(Color.white, gC.currentColor, 0.5f), Example.Find<Image>("UI").color);
         Run("wait 2.5");
-        Near(next, gC.currentColor);
+        Near(gC.colorsList[(i + 1) % 3], gC.currentColor);
+        Run("wait 5");
+        Near(gC.colorsList[(i + 2) % 3], gC.currentColor);
     }
 
     [Fact]
