@@ -163,7 +163,7 @@ public class GameController : MonoBehaviour
             {
                 // With start 1, max 2.5 and maxSpeedScore 200, a speedScore of 100 gives 1 + 100 ×
                 // 0.0125 = 2.25.
-                ballSpeed = ballStartSpeed + (speedScore * (ballMaxSpeed / maxSpeedScore));
+                ballSpeed = Mathf.Min(ballMaxSpeed, ballStartSpeed + (speedScore * (ballMaxSpeed / maxSpeedScore)));
             }
         }
 

@@ -63,6 +63,8 @@ public class GameTests
         Run("gameStarted true", "tutorialShown true", "speedScore 100", "wait 1");
         Assert.Equal(2.25f, gC.ballSpeed);
         Assert.Equal(2.25f, MathF.Sqrt(Ball.x * Ball.x + Ball.y * Ball.y), 0.01f);
+        Run("speedScore 150", "wait 0.1");
+        Assert.Equal(2.5f, gC.ballSpeed);
         Run("score 201", "wait 0.1");
         Assert.Equal(2.5f, gC.ballSpeed);
     }

@@ -51,6 +51,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float PingPong(float t, float length) => length - Math.Abs(t % (2f * length) - length);
+        public static float Min(float a, float b) => Math.Min(a, b);
     }
 
     public static class Random
