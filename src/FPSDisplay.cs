@@ -10,11 +10,9 @@ public class FPSDisplay : MonoBehaviour
 
     public void Update()
     {
-        float current = 0f;
         // Reads a single frame's time, truncated, so the figure jumps frame to frame. Unscaled
         // time means Time.timeScale has no effect on it.
-        current = (int)(1f / Time.unscaledDeltaTime);
-        avgFrameRate = (int)current;
+        avgFrameRate = (int)(1f / Time.unscaledDeltaTime);
 
         fpsDisplayText.text = avgFrameRate.ToString() + " FPS";
     }
