@@ -43,7 +43,7 @@ public class GameController : MonoBehaviour
     private Color currentColorTemp;
     private int currentColorNum;
 
-    private float timeSinceDeath;
+    private float timeOfDeath;
     private bool moveStartSet = false;
 
     private SoundController sC;
@@ -147,7 +147,7 @@ public class GameController : MonoBehaviour
         {
             // Updated every frame while alive, so after death it holds the last alive time. The
             // restart check below then waits restartDelay (2.5 s) from that moment.
-            timeSinceDeath = Time.timeSinceLevelLoad;
+            timeOfDeath = Time.timeSinceLevelLoad;
 
             if (!startedColorChange)
             {
@@ -174,7 +174,7 @@ public class GameController : MonoBehaviour
                 sC.bgMusic.Stop();
             }
 
-            if (Time.timeSinceLevelLoad - timeSinceDeath > restartDelay)
+            if (Time.timeSinceLevelLoad - timeOfDeath > restartDelay)
             {
                 SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
             }
